@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BlocksCollection : MonoBehaviour {
+
+	public int[] prices;
+	public GameObject[] blocks;
+
+}

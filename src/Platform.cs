@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Collider2D))]
+public class Platform : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[RequireComponent(typeof(AudioSource))]
+public class PlaySFX : MonoBehaviour {
+
+    public void OnPlay() {
+        GetComponent<AudioSource>().PlayOneShot(GetComponent<AudioSource>().clip, OptionsManager.sfxVolume);
+    }
+}

@@ -1,0 +1,19 @@
+/*
+ * Spins the object about its y axis at 100 degrees per second, starting from its initial rotation.
+ */
+using UnityEngine;
+
+public class Rotate : MonoBehaviour {
+	Vector3 angle;
+
+	// Use this for initialization
+	void Start () {
+		angle = transform.eulerAngles;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		angle.y+=Time.deltaTime*100;
+		transform.eulerAngles = angle;
+	}
+}
