@@ -3,8 +3,8 @@
  * PushExecute activates the new panel, hides the current one when hide is true, and records it.
  * Pop closes the top panel, runs its callback, and reactivates the panel below when the popped
  * item was pushed with hide. After every push or pop, a top panel tagged Pause sets Time.timeScale
- * to 0 and any other panel sets it to 1; a top panel named BlocksPanel also has its scroll snap
- * reopened.
+ * to 0 and any other panel sets it to 1; a top panel named BlocksPanel also has its pager laid
+ * out again.
  */
 using UnityEngine;
 using UnityEngine.Events;
@@ -50,7 +50,7 @@ public static class BackStack {
 			BackStackItem item = backStackList[0];
 			if (item.gameObj.name == "BlocksPanel") {
 				Debug.Log ("On Block Panel");
-				item.gameObj.GetComponentInChildren<HorizontalScrollSnap>().OnReopen();			}
+				item.gameObj.GetComponentInChildren<HorizontalScrollPager>().Build();			}
 		}
 	}
 

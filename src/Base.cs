@@ -120,7 +120,7 @@ public class Base : MonoBehaviour, IEnumerator {
     /// <summary>
     /// Enumerates the dictionary's key/value pairs directly, independent of curpos.
     /// </summary>
-    public IEnumerator GetEnumerator() {
+    public IEnumerator<KeyValuePair<int, Block.MyCollision>> GetEnumerator() {
         return collisions.GetEnumerator();
     }
 

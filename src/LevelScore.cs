@@ -162,7 +162,7 @@ public class LevelScore : MonoBehaviour {
 		int levelBonus = 0;
 		int recordBonus = 0;
 
-		this.Income = ScoreManager.GetMoneyIncome (levelIndex, value, isRecord, out levelBonus, out recordBonus);
+		this.Income = ScoreManager.GetMoneyIncome (levelIndex, value, isRecord, ref levelBonus, ref recordBonus);
 		this.Income *= PlayerPrefsEncypted.getInstance().doubleCash ? 2 : 1;
 		this.moneyText.text = this.Income.ToString();
 		this.levelBonusText.text = levelBonus.ToString();

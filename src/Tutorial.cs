@@ -246,7 +246,7 @@ public class Tutorial : MonoBehaviour
 
                         checkCollisions.Add(blockCollision.Key);
 
-                        var go = blockCollision.Value.gameObject;
+                        var go = blockCollision.Value.Collision.gameObject;
                         var block = go.GetComponent<Block>();
                         foreach (var blockCollisionCol in block.collisions)
                         {
@@ -276,7 +276,7 @@ public class Tutorial : MonoBehaviour
 
                             checkCollisionsStage3.Add(blockCollision.Key);
 
-                            var go = blockCollision.Value.gameObject;
+                            var go = blockCollision.Value.Collision.gameObject;
                             var block = go.GetComponent<Block>();
                             foreach (var blockCollisionCol in block.collisions)
                             {

@@ -1,0 +1,7 @@
+public enum MenuWindows
+{
+	MainMenu,
+	Levels,
+	FreeCash,
+	Shop
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+// The game keeps static state, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game afresh for a test, as a new process would.</summary>
+public static class Host
+{
+    /// <summary>A new app install: empty data folder, engine and game statics as at start.</summary>
+    public static void Fresh()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+        Restart();
+    }
+
+    /// <summary>The app started again over the same data folder: the game's statics go back to
+    /// the values they held before the first test ran.</summary>
+    public static void Restart()
+    {
+        Player.Restart();
+        if (initial == null)
+        {
+            initial = new Dictionary<FieldInfo, object>();
+            foreach (var type in typeof(PlayerPrefsEncypted).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters)
+                    continue;
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly)
+                        initial[f] = Copy(f.GetValue(null));
+            }
+        }
+        foreach (var pair in initial)
+            pair.Key.SetValue(null, Copy(pair.Value));
+    }
+
+    static Dictionary<FieldInfo, object> initial;
+
+    static object Copy(object value)
+    {
+        if (value is IList && !(value is Array))
+            return Activator.CreateInstance(value.GetType(), value);
+        if (value is IDictionary)
+        {
+            var copy = (IDictionary)Activator.CreateInstance(value.GetType());
+            foreach (DictionaryEntry e in (IDictionary)value)
+                copy.Add(e.Key, e.Value);
+            return copy;
+        }
+        return value;
+    }
+}
