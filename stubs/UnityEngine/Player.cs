@@ -78,6 +78,7 @@ namespace UnityEngine
             Engine.Reset();
             Time.Reset();
             Input.Reset();
+            Application.Reset();
             PlayerPrefs.Forget();
         }
     }

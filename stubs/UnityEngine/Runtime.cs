@@ -117,7 +117,7 @@ namespace UnityEngine
         }
     }
 
-    public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
+    public enum SystemLanguage { English = 10, German = 15, Russian = 30, Unknown = 42 }
 
     public enum RuntimePlatform { LinuxPlayer = 13, Android = 11 }
 
@@ -153,6 +153,7 @@ namespace UnityEngine
                 switch (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
                 {
                     case "en": return SystemLanguage.English;
+                    case "de": return SystemLanguage.German;
                     case "ru": return SystemLanguage.Russian;
                     default: return SystemLanguage.Unknown;
                 }
@@ -170,6 +171,13 @@ namespace UnityEngine
                 Directory.CreateDirectory(path);
                 return path;
             }
+        }
+
+        internal static void Reset()
+        {
+            logMessageReceived = null;
+            openedURL = null;
+            quitRequested = false;
         }
 
         internal static void Log(string message, string stackTrace, LogType type)
