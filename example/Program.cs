@@ -46,7 +46,7 @@ public static class Program
     }
 
     /// <summary>Presses the pointer on the block's selection, moves it to the point and lets go.</summary>
-    static void Drag(GameObject block, Vector3 to)
+    public static void Drag(GameObject block, Vector3 to)
     {
         var selection = block.transform.Find("tt_block_selection").GetComponent<SpriteRenderer>();
         Player.Pointer(Camera.main.WorldToScreenPoint(selection.bounds.center), true);
@@ -58,14 +58,14 @@ public static class Program
     }
 
     /// <summary>What the physics engine sends both bodies when one lands on the other.</summary>
-    static void Contact(GameObject a, GameObject b)
+    public static void Contact(GameObject a, GameObject b)
     {
         var point = new ContactPoint2D { point = (a.transform.position + b.transform.position) / 2 };
         a.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = b, contacts = new[] { point } });
         b.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = a, contacts = new[] { point } });
     }
 
-    static void Click(string button)
+    public static void Click(string button)
     {
         GameObject.Find(button).GetComponent<Button>().OnPointerClick(new PointerEventData());
         Player.Frame();

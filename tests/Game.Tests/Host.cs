@@ -6,6 +6,9 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // The game keeps static state, so tests run one at a time.
@@ -21,6 +24,53 @@ public static class Host
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
         CultureInfo.CurrentUICulture = new CultureInfo("en-US");
         Restart();
+    }
+
+    /// <summary>
+    /// Builds a scene the way the engine loads one (Awake and OnEnable wait until build returns),
+    /// then runs the frame of the load and the first frame (Start, Update).
+    /// </summary>
+    public static void Load(string sceneName, Action build)
+    {
+        Player.Register(sceneName, build);
+        SceneManager.LoadScene(sceneName);
+        Player.Frame();
+        Player.Frame();
+    }
+
+    /// <summary>Runs frames of the given length for the given time.</summary>
+    public static void Run(float seconds, float deltaTime = 1f / 60f)
+    {
+        for (float t = 0; t < seconds; t += deltaTime)
+            Player.Frame(deltaTime);
+    }
+
+    /// <summary>Clicks the button as the pointer would, then runs a frame.</summary>
+    public static void Click(GameObject button)
+    {
+        button.GetComponent<Button>().OnPointerClick(new PointerEventData());
+        Player.Frame();
+    }
+
+    /// <summary>
+    /// The engine logs an exception a script throws and goes on; tests fail on it unless they
+    /// called ExpectExceptions, which collects them in Exceptions instead.
+    /// </summary>
+    public static readonly List<string> Exceptions = new List<string>();
+    static bool collect;
+
+    public static void ExpectExceptions()
+    {
+        collect = true;
+    }
+
+    static void OnLog(string message, string stackTrace, LogType type)
+    {
+        if (type != LogType.Exception)
+            return;
+        if (!collect)
+            throw new Xunit.Sdk.XunitException("A script threw: " + message + "\n" + stackTrace);
+        Exceptions.Add(message);
     }
 
     /// <summary>The app started again over the same data folder: the game's statics go back to
@@ -43,6 +93,9 @@ public static class Host
         }
         foreach (var pair in initial)
             pair.Key.SetValue(null, Copy(pair.Value));
+        Exceptions.Clear();
+        collect = false;
+        Application.logMessageReceived += OnLog;
     }
 
     static Dictionary<FieldInfo, object> initial;
