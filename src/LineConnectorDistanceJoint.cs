@@ -28,12 +28,8 @@ public class LineConnectorDistanceJoint : MonoBehaviour {
     {
         startPoint = transform.position;
 		endPoint = otherTransform.position;
-		Vector3 sp = Camera.main.WorldToScreenPoint(startPoint);
-		Vector3 ep = Camera.main.WorldToScreenPoint(endPoint);
-        // The ends are stored already as fractions of the screen, from 0 to 1, rather than as
-        // world positions.
-        line.startPoint = new Vector3(sp.x / Screen.width, sp.y / Screen.height, 0);
-        line.endPoint = new Vector3(ep.x / Screen.width, ep.y / Screen.height, 0);
+        line.startPoint = startPoint;
+        line.endPoint = endPoint;
     }
 
     void Update()

@@ -45,7 +45,7 @@ public class MainMenu : MonoBehaviour
             time += Time.deltaTime;
             if (time >= delay)
             {
-                var b = bc.blocks[Random.Range(0, maxBlocks)];
+                var b = bc.blocks[Random.Range(0, maxBlocks + 1)];
                 // The z value is the distance from the camera that ScreenToWorldPoint uses, set 10
                 // beyond the parent's z.
                 var block = Instantiate(b.transform, Camera.main.ScreenToWorldPoint(new Vector3(startPos + index * step, Screen.height, parent.position.z + 10)), Quaternion.AngleAxis(Random.Range(0f, 360f), Vector3.forward)) as Transform;

@@ -77,6 +77,13 @@ namespace OnePF
         internal static void InventoryFailed(string error) { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(error); }
         internal static void PurchaseFailed(int code, string message) { if (purchaseFailedEvent != null) purchaseFailedEvent(code, message); }
         internal static void ConsumeFailed(string error) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }
+
+        /// <summary>Drops every listener, as a new process has none.</summary>
+        internal static void Reset()
+        {
+            foreach (var f in typeof(OpenIABEventManager).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+                f.SetValue(null, null);
+        }
     }
 
     public static class OpenIAB
@@ -93,6 +100,14 @@ namespace OnePF
             { "cash_100000", "$34.99" }, { "cash_200000", "$59.99" },
         };
         static bool initialized;
+
+        /// <summary>A new process: the service starts uninitialized, with nothing mapped and no listeners.</summary>
+        internal static void Reset()
+        {
+            initialized = false;
+            mapped.Clear();
+            OpenIABEventManager.Reset();
+        }
 
         public static void mapSku(string sku, string storeName, string storeSku)
         {

@@ -524,6 +524,7 @@ namespace UnityEngine
             Tick("Update");
             RunCoroutines();
             Tick("LateUpdate");
+            Graphics.blits.Clear();
             foreach (var cam in Camera.Live())
                 Render(cam);
             GUI.labels.Clear();

@@ -71,7 +71,7 @@ namespace UnityEngine
 
         /// <summary>
         /// A fresh start of the app: every object is gone, time and input start over, and
-        /// PlayerPrefs are read again from their file. Registered scenes stay.
+        /// PlayerPrefs are read again from their file, billing starts over. Registered scenes stay.
         /// </summary>
         public static void Restart()
         {
@@ -80,6 +80,7 @@ namespace UnityEngine
             Input.Reset();
             Application.Reset();
             PlayerPrefs.Forget();
+            OnePF.OpenIAB.Reset();
         }
     }
 }

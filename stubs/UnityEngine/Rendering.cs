@@ -301,8 +301,11 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
-        public static void BlitMultiTap(Texture source, RenderTexture dest, Material mat, params Vector2[] offsets) { }
+        /// <summary>The source and destination of each blit of the current frame, for the host to read.</summary>
+        public static readonly List<Texture[]> blits = new List<Texture[]>();
+
+        public static void Blit(Texture source, RenderTexture dest) { blits.Add(new[] { source, dest }); }
+        public static void BlitMultiTap(Texture source, RenderTexture dest, Material mat, params Vector2[] offsets) { blits.Add(new[] { source, dest }); }
     }
 
     public static class GL

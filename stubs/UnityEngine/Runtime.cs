@@ -176,8 +176,10 @@ namespace UnityEngine
         internal static void Reset()
         {
             logMessageReceived = null;
+            platform = RuntimePlatform.LinuxPlayer;
             openedURL = null;
             quitRequested = false;
+            AndroidJavaObject.made.Clear();
         }
 
         internal static void Log(string message, string stackTrace, LogType type)
@@ -331,7 +333,10 @@ namespace UnityEngine
         /// <summary>The calls made on this object, in order, for the host to read.</summary>
         public readonly List<string> calls = new List<string>();
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        /// <summary>Every bridge object made since the app started, in order, for the host to read.</summary>
+        public static readonly List<AndroidJavaObject> made = new List<AndroidJavaObject>();
+
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; made.Add(this); }
 
         protected T Answer<T>(string methodName, object[] args)
         {
