@@ -271,7 +271,7 @@ public static class Level1Scene
         Wire(freezeButton, freezing.OnButtonFreezingClick);
     }
 
-    static GameObject Make(string name, Transform parent, params Type[] components)
+    public static GameObject Make(string name, Transform parent, params Type[] components)
     {
         var go = new GameObject(name, components);
         if (parent != null)
@@ -279,7 +279,7 @@ public static class Level1Scene
         return go;
     }
 
-    static GameObject Ui(string name, GameObject parent, params Type[] components)
+    public static GameObject Ui(string name, GameObject parent, params Type[] components)
     {
         var go = Make(name, parent == null ? null : parent.transform, typeof(RectTransform));
         foreach (var t in components)
@@ -288,7 +288,7 @@ public static class Level1Scene
     }
 
     /// <summary>Gives the object a blank sprite of the given size in world units.</summary>
-    static GameObject Sprite(GameObject go, float width, float height)
+    public static GameObject Sprite(GameObject go, float width, float height)
     {
         var texture = new Texture2D((int)(width * 100), (int)(height * 100));
         go.AddComponent<SpriteRenderer>().sprite = UnityEngine.Sprite.Create(texture, new Rect(0, 0, width * 100, height * 100), new Vector2(0.5f, 0.5f), 100);
@@ -322,7 +322,7 @@ public static class Level1Scene
         return go;
     }
 
-    static void Wire(GameObject button, UnityAction call)
+    public static void Wire(GameObject button, UnityAction call)
     {
         button.GetComponent<Button>().onClick.AddListener(call);
     }

@@ -34,8 +34,8 @@ public static class Program
 
         for (int i = 0; i < 600 && !height.doneButton.GetComponent<Button>().interactable; i++)
             Player.Frame();
-        Click("Done");
-        Click("OK");
+        Click(GameObject.Find("Done"));
+        Click(GameObject.Find("OK"));
         for (int i = 0; i < 600 && score.busy; i++)
             Player.Frame();
 
@@ -65,9 +65,10 @@ public static class Program
         b.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = a, contacts = new[] { point } });
     }
 
-    public static void Click(string button)
+    /// <summary>Clicks the button as the pointer would, then runs a frame.</summary>
+    public static void Click(GameObject button)
     {
-        GameObject.Find(button).GetComponent<Button>().OnPointerClick(new PointerEventData());
+        button.GetComponent<Button>().OnPointerClick(new PointerEventData());
         Player.Frame();
     }
 }

@@ -203,7 +203,6 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, JsonElement> values;
-        static string loadedFrom;
 
         static string File { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
@@ -211,13 +210,10 @@ namespace UnityEngine
         {
             get
             {
-                if (values == null || loadedFrom != File)
-                {
-                    loadedFrom = File;
-                    values = System.IO.File.Exists(loadedFrom)
-                        ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(System.IO.File.ReadAllText(loadedFrom))
+                if (values == null)
+                    values = System.IO.File.Exists(File)
+                        ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(System.IO.File.ReadAllText(File))
                         : new Dictionary<string, JsonElement>();
-                }
                 return values;
             }
         }

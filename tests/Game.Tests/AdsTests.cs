@@ -15,9 +15,9 @@ public class AdsTests
         var bottom = AdMob.bottomBannerView;
         Assert.Equal("100", Shown());
 
-        Host.Click(shopButton);
+        Program.Click(shopButton);
         Assert.Equal("000", Shown());
-        Host.Click(backButton);
+        Program.Click(backButton);
         Assert.Equal("100", Shown());
 
         Host.Load("Level1", () =>
@@ -196,9 +196,8 @@ public class AdsTests
 
     static GameObject Button(GameObject parent, UnityAction call)
     {
-        var go = new GameObject("Button", typeof(Button));
-        go.transform.SetParent(parent.transform, false);
-        go.GetComponent<Button>().onClick.AddListener(call);
+        var go = Level1Scene.Make("Button", parent.transform, typeof(Button));
+        Level1Scene.Wire(go, call);
         return go;
     }
 }

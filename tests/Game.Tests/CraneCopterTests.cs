@@ -38,7 +38,7 @@ public class CraneCopterTests
         Assert.Equal(new Vector3(-3, cc.hookRenderer.bounds.min.y - 0.5f, 0), block.transform.position);
         Assert.Equal(new Color(255, 0, 0, 200), cc.buttonImage.color);
 
-        Host.Click(GameObject.Find("CraneCopterButton"));
+        Program.Click(GameObject.Find("CraneCopterButton"));
         Assert.Null(Cranecopter.block);
         Assert.Same(level, block.transform.parent);
         Assert.True(block.GetComponent<Collider2D>().enabled);
@@ -53,11 +53,11 @@ public class CraneCopterTests
     {
         Host.Fresh();
         Host.Load("Level1", ToolsScene.Build);
-        Host.Click(GameObject.Find("CraneCopterButton"));
+        Program.Click(GameObject.Find("CraneCopterButton"));
 
         var confirm = GameObject.Find("ConfirmPanel");
         Assert.Equal("You have no crane copter. Open the tools shop?", confirm.transform.Find("Panel/MessageText").GetComponent<Text>().text);
-        Host.Click(confirm.transform.Find(ok ? "OK" : "Cancel").gameObject);
+        Program.Click(confirm.transform.Find(ok ? "OK" : "Cancel").gameObject);
 
         Assert.False(confirm.activeSelf);
         Assert.Null(confirm.GetComponent<MessagePanel>().OnMessagePanelOk);
@@ -91,7 +91,7 @@ public class CraneCopterTests
     {
         PlayerPrefsEncypted.getInstance().craneCopter = 1;
         Host.Load("Level1", ToolsScene.Build);
-        Host.Click(GameObject.Find("CraneCopterButton"));
+        Program.Click(GameObject.Find("CraneCopterButton"));
         Player.Frame(wait);
         return GameObject.Find("CraneCopter(Clone)").GetComponent<Cranecopter>();
     }
@@ -111,12 +111,12 @@ static class ToolsScene
         Button("OK", confirm, confirm.GetComponent<MessagePanel>().OK);
         Button("Cancel", confirm, confirm.GetComponent<MessagePanel>().Cancel);
 
-        var copter = Sprite(Player.Prefab(new GameObject("CraneCopter")), 3, 2);
+        var copter = Level1Scene.Sprite(Player.Prefab(new GameObject("CraneCopter")), 3, 2);
         copter.tag = "CraneCopter";
         copter.AddComponent<Collider2D>();
         var cc = copter.AddComponent<Cranecopter>();
         cc.frameRenderer = copter.GetComponent<SpriteRenderer>();
-        cc.hookRenderer = Sprite(Child("Hook", copter), 0.5f, 0.5f).GetComponent<SpriteRenderer>();
+        cc.hookRenderer = Level1Scene.Sprite(Child("Hook", copter), 0.5f, 0.5f).GetComponent<SpriteRenderer>();
         cc.hookRenderer.transform.localPosition = new Vector3(0, -1.5f, 0);
         cc.container = Child("Container", copter).transform;
 
@@ -173,22 +173,13 @@ static class ToolsScene
 
     public static GameObject Child(string name, GameObject parent, params Type[] components)
     {
-        var go = new GameObject(name, components);
-        go.transform.SetParent(parent.transform, false);
-        return go;
+        return Level1Scene.Make(name, parent.transform, components);
     }
 
     public static GameObject Button(string name, GameObject parent, UnityAction call)
     {
         var go = Child(name, parent, typeof(Image), typeof(Button));
-        go.GetComponent<Button>().onClick.AddListener(call);
-        return go;
-    }
-
-    public static GameObject Sprite(GameObject go, float width, float height)
-    {
-        var texture = new Texture2D((int)(width * 100), (int)(height * 100));
-        go.AddComponent<SpriteRenderer>().sprite = UnityEngine.Sprite.Create(texture, new Rect(0, 0, width * 100, height * 100), new Vector2(0.5f, 0.5f), 100);
+        Level1Scene.Wire(go, call);
         return go;
     }
 

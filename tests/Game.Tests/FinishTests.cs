@@ -373,7 +373,7 @@ public class FinishTests
         b.SendMessage("OnCollisionExit2D", new Collision2D { gameObject = a });
     }
 
-    static void Click(string button) => Host.Click(GameObject.Find(button));
+    static void Click(string button) => Program.Click(GameObject.Find(button));
 
     static T Get<T>() where T : Component => LevelSetupTests.Get<T>();
 

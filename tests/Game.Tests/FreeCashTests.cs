@@ -16,8 +16,8 @@ public class FreeCashTests
         Host.Fresh();
         Player.Register("Level1", DailyBonusLevel);
         Host.Load("MainMenu", MenuScene.Build);
-        Host.Click(GameObject.Find("FreeCashButton"));
-        Host.Click(GameObject.Find("DailyBonusButton"));
+        Program.Click(GameObject.Find("FreeCashButton"));
+        Program.Click(GameObject.Find("DailyBonusButton"));
         Player.Frame();
 
         Assert.Equal(-1, LevelsController.LevelIndex);
@@ -37,7 +37,7 @@ public class FreeCashTests
         Assert.True(MenuScene.FreeCash.activeSelf && !MenuScene.Main.activeSelf);
         Assert.False(GameObject.Find("DailyBonusButton").GetComponent<Button>().interactable);
         Assert.Equal(-1, GameStatics.dailyBonusScore);
-        Host.Click(GameObject.Find("OK"));
+        Program.Click(GameObject.Find("OK"));
         Assert.False(MenuScene.Message.activeSelf);
         Host.Restart();
         FreeCashManager.Init();
@@ -53,10 +53,10 @@ public class FreeCashTests
     {
         Host.Fresh();
         Host.Load("MainMenu", MenuScene.Build);
-        Host.Click(GameObject.Find("FreeCashButton"));
+        Program.Click(GameObject.Find("FreeCashButton"));
         for (int i = 0; i < 2; i++)
         {
-            Host.Click(GameObject.Find(button));
+            Program.Click(GameObject.Find(button));
             Player.Pause(true);
             Player.Pause(false);
             Player.Frame();

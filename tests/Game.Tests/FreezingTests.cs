@@ -18,7 +18,7 @@ public class FreezingTests
         Program.Contact(b2, b1);
         Program.Contact(b3, GameObject.Find("Ground"));
 
-        Host.Click(GameObject.Find("FreezeButton"));
+        Program.Click(GameObject.Find("FreezeButton"));
         Assert.True(b1.GetComponent<Block>().isFrozen && b2.GetComponent<Block>().isFrozen);
         Assert.False(b3.GetComponent<Block>().isFrozen);
         Assert.Null(b1.GetComponent<Rigidbody2D>());
@@ -48,11 +48,11 @@ public class FreezingTests
         Host.Load("Level1", ToolsScene.Build);
         var block = GameObject.Find("Block1");
         Program.Contact(block, GameObject.Find("Basement"));
-        Host.Click(GameObject.Find("FreezeButton"));
+        Program.Click(GameObject.Find("FreezeButton"));
 
         var confirm = GameObject.Find("ConfirmPanel");
         Assert.Equal("You have no freezing tools. Open the tools shop?", confirm.transform.Find("Panel/MessageText").GetComponent<Text>().text);
-        Host.Click(confirm.transform.Find(ok ? "OK" : "Cancel").gameObject);
+        Program.Click(confirm.transform.Find(ok ? "OK" : "Cancel").gameObject);
 
         Assert.False(confirm.activeSelf);
         Assert.Null(confirm.GetComponent<MessagePanel>().OnMessagePanelOk);

@@ -6,9 +6,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 // The game keeps static state, so tests run one at a time.
@@ -43,13 +41,6 @@ public static class Host
     {
         for (float t = 0; t < seconds; t += deltaTime)
             Player.Frame(deltaTime);
-    }
-
-    /// <summary>Clicks the button as the pointer would, then runs a frame.</summary>
-    public static void Click(GameObject button)
-    {
-        button.GetComponent<Button>().OnPointerClick(new PointerEventData());
-        Player.Frame();
     }
 
     /// <summary>

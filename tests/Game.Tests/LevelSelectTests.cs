@@ -16,7 +16,7 @@ public class LevelSelectTests
 
         Assert.Equal("1/3", MenuScene.PageLabel.text);
         Assert.Equal(new[] { "1", "2", "-", "-", "-", "-", "3", "-", "-", "-", "-", "-" }, Labels(MenuScene.Grid));
-        Host.Click(MenuScene.Grid.GetChild(6).gameObject);
+        Program.Click(MenuScene.Grid.GetChild(6).gameObject);
 
         Assert.Equal(3, LevelsController.LevelIndex);
         Assert.Equal(MenuWindows.Levels, GameStatics.menuWidow);
@@ -97,7 +97,7 @@ public class LevelSelectTests
         });
 
         Assert.Equal(new[] { "1", "2", "3", "-", "-" }, Labels(list.transform));
-        Host.Click(list.transform.GetChild(1).gameObject);
+        Program.Click(list.transform.GetChild(1).gameObject);
         Assert.Equal(2, LevelsController.LevelIndex);
         Assert.Equal("Loading", Application.loadedLevelName);
     }
@@ -135,7 +135,7 @@ public class LevelSelectTests
         PlayerPrefsEncypted.getInstance().maxLevel = maxLevel;
         Register();
         Host.Load("MainMenu", MenuScene.Build);
-        Host.Click(GameObject.Find("Play"));
+        Program.Click(GameObject.Find("Play"));
     }
 
     static string[] Labels(Transform t) => t.Cast<Transform>().Select(c => c.GetComponent<Button>() ? c.GetComponentInChildren<Text>().text : "-").ToArray();

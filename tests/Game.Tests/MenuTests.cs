@@ -19,17 +19,17 @@ public class MenuTests
 
         foreach (var (button, panel) in new[] { ("Play", MenuScene.Levels), ("Info", MenuScene.Info), ("FreeCashButton", MenuScene.FreeCash) })
         {
-            Host.Click(GameObject.Find(button));
+            Program.Click(GameObject.Find(button));
             Assert.True(panel.activeSelf && !MenuScene.Main.activeSelf);
             if (button == "Info")
-                Host.Click(GameObject.Find("Back"));
+                Program.Click(GameObject.Find("Back"));
             else
                 Escape();
             Assert.True(!panel.activeSelf && MenuScene.Main.activeSelf);
         }
         Escape();
         Assert.True(MenuScene.Quit.activeSelf && MenuScene.Main.activeSelf);
-        Host.Click(GameObject.Find("Yes"));
+        Program.Click(GameObject.Find("Yes"));
         Assert.True(Application.quitRequested);
     }
 
@@ -77,7 +77,7 @@ public class MenuTests
         BackStack.Push(mp.gameObject);
         Assert.Equal(new[] { "Head", "Body" }, new[] { Get<Text>("HeaderText").text, Get<Text>("MessageText").text });
 
-        Host.Click(GameObject.Find(button));
+        Program.Click(GameObject.Find(button));
 
         Assert.Equal(handler ? button : null, called);
         Assert.Equal(handler, mp.gameObject.activeSelf);
@@ -186,7 +186,7 @@ public class MenuTests
     {
         Host.Fresh();
         Host.Load("MainMenu", MenuScene.Build);
-        Host.Click(GameObject.Find("OptionsButton"));
+        Program.Click(GameObject.Find("OptionsButton"));
         var o = MenuScene.Options.GetComponent<GameOptions>();
         Assert.True(MenuScene.Options.activeSelf && MenuScene.Main.activeSelf);
         Assert.False(AdMob.bottomBannerView.IsShown);
@@ -203,7 +203,7 @@ public class MenuTests
         Assert.False(MenuScene.Music.isPlaying);
         Assert.Equal(0.2f, MenuScene.Music.volume);
 
-        Host.Click(GameObject.Find(button));
+        Program.Click(GameObject.Find(button));
 
         bool applied = button == "OptionsApply";
         var expected = applied ? new object[] { false, 0.4f, false, 0.2f, false } : new object[] { true, 1f, true, 1f, true };
@@ -229,13 +229,13 @@ public class MenuTests
             MenuScene.Go("Ads", null, typeof(AdMob));
         });
         OptionsManager.sfxEnable = false;
-        Host.Click(GameObject.Find("Pause"));
-        Host.Click(GameObject.Find("OptionsButton"));
+        Program.Click(GameObject.Find("Pause"));
+        Program.Click(GameObject.Find("OptionsButton"));
 
         Assert.True(GameObject.Find("OptionsPanel") && GameObject.Find("PausePanel"));
         Assert.False(Get<Toggle>("SfxToggle").isOn);
         Assert.False(AdMob.pauseBannerView.IsShown);
-        Host.Click(GameObject.Find("OptionsBack"));
+        Program.Click(GameObject.Find("OptionsBack"));
 
         Assert.Null(GameObject.Find("OptionsPanel"));
         Assert.NotNull(GameObject.Find("PausePanel"));
@@ -368,10 +368,7 @@ static class MenuScene
 
     public static GameObject Go(string name, GameObject parent, params Type[] types)
     {
-        var go = new GameObject(name, types);
-        if (parent != null)
-            go.transform.SetParent(parent.transform, false);
-        return go;
+        return Level1Scene.Make(name, parent == null ? null : parent.transform, types);
     }
 
     static GameObject Btn(string name, GameObject parent, UnityAction call)

@@ -22,11 +22,11 @@ public class PurchaseTests
         Assert.Equal("Buy $1.99", Text("RemoveAdsText"));
         Assert.All(names, n => Assert.True(Btn(n).interactable));
 
-        Host.Click(o["RemoveAds"]);
+        Program.Click(o["RemoveAds"]);
         Player.Frame();
         Assert.Equal("Purchase failed", Text("HeaderText"));
         Assert.EndsWith("this store takes no payment", Text("MessageText"));
-        Host.Click(o["OK"]);
+        Program.Click(o["OK"]);
 
         Assert.False(o["MessagePanel"].activeSelf);
         Assert.False(PlayerPrefsEncypted.getInstance().removeAds);
@@ -160,11 +160,6 @@ public class PurchaseTests
 
     static GameObject Ui(string name, GameObject parent, params System.Type[] types)
     {
-        var go = new GameObject(name);
-        if (parent != null)
-            go.transform.SetParent(parent.transform, false);
-        foreach (var t in types)
-            go.AddComponent(t);
-        return o[name] = go;
+        return o[name] = Level1Scene.Make(name, parent == null ? null : parent.transform, types);
     }
 }

@@ -22,12 +22,12 @@ public class ScreenshotTests
         LevelDone();
         AdMob.bottomBannerView.Show();
 
-        Host.Click(Child(shot.LevelDonePanel, "Screenshot"));
+        Program.Click(Child(shot.LevelDonePanel, "Screenshot"));
         Assert.False(AdMob.bottomBannerView.IsShown);
         Assert.False(shot.LevelDonePanel.activeSelf);
         Assert.Equal(32, CameraMove.zoomMax);
-        Host.Click(Child(shot.ScreenShotBuyPanel, buy));
-        Host.Click(Child(shot.ScreenShotPanel, "Confirm"));
+        Program.Click(Child(shot.ScreenShotBuyPanel, buy));
+        Program.Click(Child(shot.ScreenShotPanel, "Confirm"));
         Host.Run(1.5f);
 
         var file = Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "Screens")));
@@ -38,7 +38,7 @@ public class ScreenshotTests
         Assert.Equal(wallet, PlayerPrefsEncypted.getInstance().wallet);
         Assert.True(shot.LevelDonePanel.activeSelf && shot.WalletObj.activeSelf && AdMob.bottomBannerView.IsShown);
         Assert.Equal(15.36f, CameraMove.zoomMax);
-        Host.Click(Child(shot.MessageBoxObj, "OK"));
+        Program.Click(Child(shot.MessageBoxObj, "OK"));
         Assert.False(shot.MessageBoxObj.activeSelf);
     }
 
@@ -47,10 +47,10 @@ public class ScreenshotTests
     {
         Host.Fresh();
         LevelDone();
-        Host.Click(Child(shot.LevelDonePanel, "Screenshot"));
-        Host.Click(Child(shot.ScreenShotBuyPanel, "Cancel"));
+        Program.Click(Child(shot.LevelDonePanel, "Screenshot"));
+        Program.Click(Child(shot.ScreenShotBuyPanel, "Cancel"));
 
-        Host.Click(Child(shot.ScreenShotPanel, "Cancel"));
+        Program.Click(Child(shot.ScreenShotPanel, "Cancel"));
 
         Assert.False(shot.ScreenShotPanel.activeSelf);
         Assert.True(shot.LevelDonePanel.activeSelf);
@@ -65,9 +65,9 @@ public class ScreenshotTests
     {
         Host.Fresh();
         LevelDone();
-        Host.Click(Child(shot.LevelDonePanel, "Screenshot"));
+        Program.Click(Child(shot.LevelDonePanel, "Screenshot"));
 
-        Host.Click(Child(shot.ScreenShotBuyPanel, "Ok"));
+        Program.Click(Child(shot.ScreenShotBuyPanel, "Ok"));
         var cp = shot.ConfirmPanelObj.GetComponent<MessagePanel>();
         Assert.Equal("Double-size screenshot", Text(shot.ConfirmPanelObj, "HeaderText"));
         Assert.False(shot.ScreenShotPanel.activeSelf);
@@ -89,7 +89,7 @@ public class ScreenshotTests
         Host.Fresh();
         Host.Load("Share", BuildShare);
 
-        Host.Click(button);
+        Program.Click(button);
 
         var file = Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "Screens")));
         Assert.Equal(new[] { Screen.width, Screen.height }, PngSize(file));
@@ -105,7 +105,7 @@ public class ScreenshotTests
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(root, "Android", "data", "app", "files"));
         Host.Load("Share", BuildShare);
         Application.platform = RuntimePlatform.Android;
-        Host.Click(button);
+        Program.Click(button);
 
         var file = Assert.Single(Directory.GetFiles(Path.Combine(root, "DCIM", "MyScreenshots")));
         Assert.Equal(new[] { Screen.width, Screen.height }, PngSize(file));
@@ -149,12 +149,12 @@ public class ScreenshotTests
             shot.AudioEffects = GameObject.Find("AudioEffects");
             shot.ScreenShotCameraGO = new GameObject("ScreenShotCamera", typeof(Camera));
             shot.ScreenShotCameraGO.SetActive(false);
-            Wire(Ui("Screenshot", shot.LevelDonePanel.transform, typeof(Button)), shot.OnButtonScreenshotClick);
-            Wire(Child(shot.ScreenShotBuyPanel, "Ok"), shot.OnButtonBuyScreenShotOk);
-            Wire(Child(shot.ScreenShotBuyPanel, "Cancel"), shot.OnButtonBuyScreenShotCancel);
-            Wire(Child(shot.ScreenShotPanel, "Confirm"), shot.OnButtonScreenShotConfirmClick);
-            Wire(Child(shot.ScreenShotPanel, "Cancel"), shot.OnCancel);
-            Wire(Child(shot.MessageBoxObj, "OK"), mp.OK);
+            Level1Scene.Wire(Ui("Screenshot", shot.LevelDonePanel.transform, typeof(Button)), shot.OnButtonScreenshotClick);
+            Level1Scene.Wire(Child(shot.ScreenShotBuyPanel, "Ok"), shot.OnButtonBuyScreenShotOk);
+            Level1Scene.Wire(Child(shot.ScreenShotBuyPanel, "Cancel"), shot.OnButtonBuyScreenShotCancel);
+            Level1Scene.Wire(Child(shot.ScreenShotPanel, "Confirm"), shot.OnButtonScreenShotConfirmClick);
+            Level1Scene.Wire(Child(shot.ScreenShotPanel, "Cancel"), shot.OnCancel);
+            Level1Scene.Wire(Child(shot.MessageBoxObj, "OK"), mp.OK);
         });
         GameObject.Find("LevelController").GetComponent<GameUIEvents>().OnButtonCompleteOk();
         Player.Frame();
@@ -167,7 +167,7 @@ public class ScreenshotTests
         button = Ui("Share", canvas.transform, typeof(Button));
         var share = canvas.AddComponent<Share>();
         share.MainCamera = cam.GetComponent<Camera>();
-        Wire(button, share.OnButtonShareClick);
+        Level1Scene.Wire(button, share.OnButtonShareClick);
     }
 
     static GameObject Panel(string name, Transform parent, params string[] buttons)
@@ -179,14 +179,5 @@ public class ScreenshotTests
         return panel;
     }
 
-    static GameObject Ui(string name, Transform parent, params Type[] components)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        foreach (var t in components)
-            go.AddComponent(t);
-        return go;
-    }
-
-    static void Wire(GameObject b, UnityEngine.Events.UnityAction call) => b.GetComponent<Button>().onClick.AddListener(call);
+    static GameObject Ui(string name, Transform parent, params Type[] components) => Level1Scene.Ui(name, parent == null ? null : parent.gameObject, components);
 }

@@ -22,10 +22,10 @@ public class ShopTests
         Assert.Equal(1, pic.childCount);
         Assert.Equal("500 0", Text("WalletText") + " " + Text("BlocksText"));
 
-        Host.Click(o["BlocksButton"]);
-        Host.Click(grid.GetChild(1).gameObject);
+        Program.Click(o["BlocksButton"]);
+        Program.Click(grid.GetChild(1).gameObject);
         Assert.Contains("300", Text("MessageText"));
-        Host.Click(o["OK"]);
+        Program.Click(o["OK"]);
 
         Assert.False(o["ConfirmPanel"].activeSelf);
         Assert.Equal("200 1", Text("WalletText") + " " + Text("BlocksText"));
@@ -48,10 +48,10 @@ public class ShopTests
         Host.Fresh();
         PlayerPrefsEncypted.getInstance().wallet = wallet;
         Host.Load("MainMenu", () => Build());
-        Host.Click(o[button == "Block" ? "BlocksButton" : "ToolsButton"]);
+        Program.Click(o[button == "Block" ? "BlocksButton" : "ToolsButton"]);
 
-        Host.Click(button == "Block" ? o["Grid"].transform.GetChild(1).gameObject : o[button]);
-        Host.Click(o[ok ? "OK" : "Cancel"]);
+        Program.Click(button == "Block" ? o["Grid"].transform.GetChild(1).gameObject : o[button]);
+        Program.Click(o[ok ? "OK" : "Cancel"]);
 
         Assert.False(o["ConfirmPanel"].activeSelf);
         Assert.Equal(tab, Tab());
@@ -64,11 +64,11 @@ public class ShopTests
         Host.Fresh();
         PlayerPrefsEncypted.getInstance().wallet = 60000;
         Host.Load("MainMenu", () => Build());
-        Host.Click(o["ToolsButton"]);
+        Program.Click(o["ToolsButton"]);
         for (int i = 0; i < 2; i++)
         {
-            Host.Click(o["Crane"]);
-            Host.Click(o["OK"]);
+            Program.Click(o["Crane"]);
+            Program.Click(o["OK"]);
         }
         Assert.Equal("35000", Text("WalletText"));
 
@@ -86,12 +86,12 @@ public class ShopTests
         Host.Load("MainMenu", () => Build());
         Assert.Equal(0, Tab());
 
-        Host.Click(o["ToolsButton"]);
+        Program.Click(o["ToolsButton"]);
         Assert.True(o["ShopPanel"].activeSelf && !o["MenuPanel"].activeSelf);
         Assert.Equal(2, Tab());
-        Host.Click(o["Back"]);
+        Program.Click(o["Back"]);
         Assert.True(!o["ShopPanel"].activeSelf && o["MenuPanel"].activeSelf);
-        Host.Click(o["DoubleCashButton"]);
+        Program.Click(o["DoubleCashButton"]);
 
         Assert.True(o["ShopPanel"].activeSelf);
         Assert.Equal(0, Tab());
@@ -215,18 +215,13 @@ public class ShopTests
 
     static GameObject Ui(string name, GameObject parent, params System.Type[] types)
     {
-        var go = new GameObject(name);
-        if (parent != null)
-            go.transform.SetParent(parent.transform, false);
-        foreach (var t in types)
-            go.AddComponent(t);
-        return o[name] = go;
+        return o[name] = Level1Scene.Make(name, parent == null ? null : parent.transform, types);
     }
 
     static GameObject Button(string name, GameObject parent, UnityAction call)
     {
         var go = Ui(name, parent, typeof(Button));
-        go.GetComponent<Button>().onClick.AddListener(call);
+        Level1Scene.Wire(go, call);
         return go;
     }
 }

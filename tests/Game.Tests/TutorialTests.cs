@@ -38,7 +38,7 @@ public class TutorialTests
         Assert.Equal("Done", tut.ArrowUI.transform.parent.name);
 
         if (pressDone)
-            Host.Click(GameObject.Find("Done"));
+            Program.Click(GameObject.Find("Done"));
         else
             Host.Run(10, 0.5f);
         Assert.False(tut.Message.gameObject.activeSelf || tut.ArrowUI.gameObject.activeSelf);
@@ -54,7 +54,7 @@ public class TutorialTests
         Assert.Equal(Text("TutorialCraneCopterStage1Text"), tut.Message.Text);
         Assert.Same(button.transform, tut.ArrowUI.transform.parent);
 
-        Host.Click(button);
+        Program.Click(button);
         Host.Run(0.5f);
         Assert.Equal(Text("TutorialCraneCopterStage2Text"), tut.Message.Text);
         Assert.Same(block.transform, tut.Arrow.transform.parent);
@@ -65,7 +65,7 @@ public class TutorialTests
         Assert.Equal(Text("TutorialCraneCopterStage3Text"), tut.Message.Text);
         Assert.Same(button.transform, tut.ArrowUI.transform.parent);
 
-        Host.Click(button);
+        Program.Click(button);
         Player.Frame();
         Assert.Equal(Text("TutorialCraneCopterStage4Text"), tut.Message.Text);
         Assert.Equal("Done", tut.ArrowUI.transform.parent.name);
@@ -86,7 +86,7 @@ public class TutorialTests
 
         var block = GameObject.Find("DemoBlock");
         Program.Contact(block, GameObject.Find("Basement"));
-        Host.Click(button);
+        Program.Click(button);
         Player.Frame();
         Assert.True(FreezingAppearence.demoFreezingFlag && block.GetComponent<Block>().isFrozen);
         Assert.Equal(0, PlayerPrefsEncypted.getInstance().freezingTool);
@@ -132,7 +132,7 @@ public class TutorialTests
         });
         Assert.Contains("Tutorial stage 'Note' has no ITutorialItem implementations", errors);
 
-        Host.Click(GameObject.Find("FreezeDemoButton"));
+        Program.Click(GameObject.Find("FreezeDemoButton"));
         Player.Frame();
 
         Assert.Contains("Stage 'stage2' was not fount in sages list", errors);
@@ -196,7 +196,7 @@ public class TutorialTests
     {
         Player.Register("Level1", ToolsScene.Build);
         Host.Load("MainMenu", BuildMenu);
-        Host.Click(GameObject.Find(button));
+        Program.Click(GameObject.Find(button));
         Player.Frame();
         Assert.Equal(level, LevelsController.LevelIndex);
         Assert.Null(GameObject.Find("FreezeButton") ?? GameObject.Find("BlocksButton"));

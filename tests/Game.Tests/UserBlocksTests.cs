@@ -21,14 +21,14 @@ public class UserBlocksTests
         var panel = Object.FindObjectsOfType<GameUIEvents>()[0].userBlocksObj;
         var grid = panel.GetComponent<UserBlocks>().gridLayoutObj.transform;
 
-        Host.Click(GameObject.Find("BlocksButton"));
+        Program.Click(GameObject.Find("BlocksButton"));
         Assert.True(panel.activeSelf);
         Assert.Equal(new[] { "2", "1" }, Counts(grid));
         Assert.Equal("3", GameObject.Find("BlocksTotal").GetComponent<Text>().text);
         var wide = panel.GetComponent<UserBlocks>().blocksCollectionPrefab.GetComponent<BlocksCollection>().blocks[1];
         Assert.Same(wide.GetComponent<SpriteRenderer>().sprite, grid.GetChild(0).GetComponentInChildren<Image>().sprite);
 
-        Host.Click(grid.GetChild(0).gameObject);
+        Program.Click(grid.GetChild(0).gameObject);
         Assert.False(panel.activeSelf);
         var clone = GameObject.Find("WideBlock(Clone)");
         var parachute = GameObject.Find("Parachute(Clone)");
@@ -39,7 +39,7 @@ public class UserBlocksTests
         Assert.Same(parachute.GetComponent<Rigidbody2D>(), clone.GetComponent<DistanceJoint2D>().connectedBody);
         Assert.Equal("2", GameObject.Find("BlocksCount").GetComponent<Text>().text);
 
-        Host.Click(GameObject.Find("BlocksButton"));
+        Program.Click(GameObject.Find("BlocksButton"));
         Assert.Equal(new[] { "1", "1" }, Counts(grid));
         Host.Restart();
         Assert.Equal(2, PlayerPrefsEncypted.getInstance().CountBlocks());
@@ -54,8 +54,8 @@ public class UserBlocksTests
         Host.Fresh();
         PlayerPrefsEncypted.getInstance().AddBlock(0);
         Host.Load("Level1", Level1Scene.Build);
-        Host.Click(GameObject.Find("BlocksButton"));
-        Host.Click(GameObject.Find("UserBlockButton(Clone)"));
+        Program.Click(GameObject.Find("BlocksButton"));
+        Program.Click(GameObject.Find("UserBlockButton(Clone)"));
         var block = GameObject.Find("Block(Clone)");
         var parachute = GameObject.Find("Parachute(Clone)");
 
