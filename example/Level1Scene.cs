@@ -44,7 +44,8 @@ public static class Level1Scene
         parachute.AddComponent<Rigidbody2D>();
         var explosion = Player.Prefab(new GameObject("Explosion"));
         var message = Player.Prefab(new GameObject("TutorialMessage", typeof(RectTransform)));
-        message.AddComponent<TutorialMessage>();
+        message.AddComponent<Button>();
+        Wire(message, message.AddComponent<TutorialMessage>().Click);
         Ui("Text", message, typeof(Text));
         var arrowUI = Player.Prefab(new GameObject("ArrowUI", typeof(RectTransform)));
         arrowUI.AddComponent<TutorialArrowUI>();

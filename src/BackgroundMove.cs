@@ -23,12 +23,10 @@ public class BackgroundMove : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (camPos != Camera.main.transform.position.x) {
-			// Example: the camera moves from x 0 to 10, so dif is -10 and the layers sit 3 and 5
-			// units right of their start positions.
-			float dif = camPos - Camera.main.transform.position.x;
-			background1.position = new Vector3(bg1Pos - dif*speed1, background1.position.y, background1.position.z);
-			background2.position = new Vector3(bg2Pos - dif*speed2, background2.position.y, background2.position.z);
-		}
+		// Example: the camera moves from x 0 to 10, so dif is -10 and the layers sit 3 and 5
+		// units right of their start positions.
+		float dif = camPos - Camera.main.transform.position.x;
+		background1.position = new Vector3(bg1Pos - dif*speed1, background1.position.y, background1.position.z);
+		background2.position = new Vector3(bg2Pos - dif*speed2, background2.position.y, background2.position.z);
 	}
 }

@@ -91,6 +91,7 @@ public class HorizontalScrollPager : MonoBehaviour, IDragHandler, IEndDragHandle
             }
         }
 
+        selectedPage = Mathf.Min(selectedPage, pages - 1);
         selectedPagePosition = pagesPositions[selectedPage];
         content.localPosition = selectedPagePosition;
     }

@@ -3,9 +3,9 @@
  * constraintCount rows by columns columns that lie side by side horizontally. Build clears the old
  * children and widens the container to fit every page. It then creates children row by row: the
  * first row of every page, then the second row of every page, and so on. Buttons numbered up to
- * levelsAvailable come from the selectable prefab and report their number through OnLevelSelected;
- * the rest are locked copies. LevelsView copies its settings into this component before calling
- * Build.
+ * levelsAvailable and levelsCount come from the selectable prefab and report their number through
+ * OnLevelSelected; the rest, up to the end of the last page, are locked copies. LevelsView copies
+ * its settings into this component before calling Build.
  */
 using UnityEngine;
 using UnityEngine.Events;
@@ -82,7 +82,7 @@ public class LevelsGrid : MonoBehaviour {
 	/////////////////////////////////////////////
 	// Построение сетки
 	// Строит сетку на основе UnityEngine.UI.GridLayoutGroup
-	// Строит заполнением доступных колонок, далее следующие строки - вниз. Сокращает массив кнопок - заполнение одной страницы.
+	// Строит заполнением доступных колонок, далее следующие строки - вниз.
 	/////////////////////////////////////////////
 	public void Build()
 	{		
@@ -109,7 +109,6 @@ public class LevelsGrid : MonoBehaviour {
 		RectTransform gridRT = (RectTransform)transform; 
 		gridRT.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width); // Ширина одна (не переменная), высота - из-за UI.GridLayoutGroup высоту переадресует)
 
-		var addedCount = 0;
 		for(var idRow = 0; idRow < constraint; idRow++) // Строка grid
 		{
 			// For each grid row this walks every page in turn, so consecutive children are one
@@ -123,9 +122,9 @@ public class LevelsGrid : MonoBehaviour {
 					// 40.
 					int curButton = idCol+i*constCol+idRow*columns+1; // i*constCol переходит на СЛЕДУЮЩУЮ страницу, +idRow переходит на СЛЕДУЮЩУЮ СТРОКУ страницы. +1 - начинаем индекс с 1, а не с 0
 					GameObject newBtn;
-					// Numbers above levelsAvailable still take a cell, so each locked slot keeps
-					// the position of the level it stands for.
-					if(curButton <= levelsAvailable) // Отображать в доступные уровни текущий индекс?
+					// Numbers above levelsAvailable or levelsCount still take a cell, so each locked
+					// slot keeps the position of the level it stands for and every page is full.
+					if(curButton <= levelsAvailable && curButton <= levelsCount) // Отображать в доступные уровни текущий индекс?
 					{
 						var idx = curButton;
 						newBtn = Instantiate(buttonLevelSelect) as GameObject; 
@@ -143,12 +142,8 @@ public class LevelsGrid : MonoBehaviour {
 					}
 					
 					// Passing false keeps the prefab's local layout values instead of recomputing
-					// them from world space. After parenting, creation stops once levelsCount
-					// children exist, which can be fewer than the 112 cells of 7 pages of 16.
+					// them from world space. Every page is filled, so 7 pages of 16 give 112 cells.
 					newBtn.transform.SetParent(transform,false);
-
-					// Инкремент по всем добавленным элементам. Если достигли максимума - возвращаемся
-					if(++addedCount >= levelsCount) return;
 				}
 			}
 		}

@@ -31,7 +31,7 @@ public class UserBlocks : MonoBehaviour
         Build();
         AdMob.SaveBanners(true);
         AdMob.HideAllBanners();
-        BackStack.PushExecute(gameObject, true);
+        BackStack.PushExecute(gameObject, true, () => AdMob.RestoreBanners(true));
     }
 
     private void Build()

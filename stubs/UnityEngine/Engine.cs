@@ -1,8 +1,9 @@
 /*
  * Stand-in for the engine's core: the objects of the loaded scene, the messages sent to scripts
  * (found by name at any access level, most-derived class first), activation, coroutines, copies made
- * by Instantiate, destruction at the end of the frame, scene loading through the builders the host
- * registers, and the frame itself. The host drives it through Player.
+ * by Instantiate (an event's listeners that call an Object's method go along, re-pointed at the copy
+ * when that Object lies in the copied tree), destruction at the end of the frame, scene loading
+ * through the builders the host registers, and the frame itself. The host drives it through Player.
  */
 using System;
 using System.Collections;
@@ -404,6 +405,11 @@ namespace UnityEngine
             {
                 object copy = Activator.CreateInstance(value.GetType(), true);
                 CopyFields(value, copy, map);
+                if (value is Events.UnityEvent)
+                    foreach (var call in ((Events.UnityEvent)value).listeners)
+                        if (call.Target is Object)
+                            ((Events.UnityEvent)copy).listeners.Add((Events.UnityAction)Delegate.CreateDelegate(typeof(Events.UnityAction),
+                                map.TryGetValue(call.Target, out mapped) ? mapped : call.Target, call.Method));
                 return copy;
             }
             return value;

@@ -11,11 +11,11 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>Listeners added at run time are not serialized, so a copy starts with none.</summary>
+    /// <summary>Instantiate copies the listeners whose target is an Object; the rest (lambdas) are not serialized.</summary>
     [Serializable]
     public class UnityEvent
     {
-        [NonSerialized] List<UnityAction> listeners = new List<UnityAction>();
+        [NonSerialized] internal List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }

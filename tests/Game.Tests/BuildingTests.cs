@@ -250,6 +250,31 @@ public class BuildingTests
     }
 
     [Fact]
+    public void BackgroundLayersReturnWhenADoubleTapResetsTheCamera()
+    {
+        Host.Fresh();
+        BackgroundMove move = null;
+        LevelSetupTests.Level(2, null, () =>
+        {
+            move = new GameObject("Move").AddComponent<BackgroundMove>();
+            move.background1 = new GameObject("Far").transform;
+            (move.background2 = new GameObject("Near").transform).position = new Vector3(5, 0, 0);
+        });
+        Press(Vector3.zero, true);
+        Press(new Vector3(-4, 0), true);
+        Press(Vector3.zero, false);
+        Host.Run(1);
+        Assert.True(move.background1.position.x > 1);
+
+        Press(Vector3.zero, true);
+        Press(Vector3.zero, false);
+        Press(Vector3.zero, true);
+        Player.Frame();
+        Assert.Equal(0, Camera.main.transform.position.x);
+        Assert.Equal(new[] { 0f, 5 }, new[] { move.background1.position.x, move.background2.position.x });
+    }
+
+    [Fact]
     public void OrthographicBoundsSpanTheScreen()
     {
         Host.Fresh();

@@ -27,6 +27,22 @@ public class LevelSelectTests
     }
 
     [Theory]
+    [InlineData(20)]
+    [InlineData(21)]
+    public void EveryPageIsFullSoEachLevelKeepsItsPagePosition(int maxLevel)
+    {
+        Host.Fresh();
+        LoadMenu(maxLevel);
+        var lv = MenuScene.Grid.parent.GetComponent<LevelsView>();
+        lv.levelsCount = 20;
+        lv.columns = 3;
+        lv.Apply();
+        lv.Build();
+
+        Assert.Equal("1 2 3 7 8 9 13 14 15 19 20 - 4 5 6 10 11 12 16 17 18 - - -", string.Join(" ", Labels(MenuScene.Grid)));
+    }
+
+    [Theory]
     [InlineData(2, "next", 0)]
     [InlineData(2, "next, no wrap", 2)]
     [InlineData(0, "prev", 2)]

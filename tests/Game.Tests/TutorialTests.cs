@@ -45,6 +45,21 @@ public class TutorialTests
     }
 
     [Fact]
+    public void TappingTheShownMessageRaisesItsOwnClickOnceAndClosesIt()
+    {
+        Host.Fresh();
+        Host.Load("Level1", Level1Scene.Build);
+        var tut = Object.FindObjectsOfType<Level1_TutorialBase>()[0];
+        int clicks = 0, prefabClicks = 0;
+        tut.Message.OnClickEvent += () => clicks++;
+        tut.MessagePrefabRectTransform.GetComponent<TutorialMessage>().OnClickEvent += () => prefabClicks++;
+
+        Program.Click(tut.Message.gameObject);
+        Assert.Equal(new[] { 1, 0 }, new[] { clicks, prefabClicks });
+        Assert.False(tut.Message.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void CraneCopterDemoFromTheShopRunsItsFourStages()
     {
         Host.Fresh();

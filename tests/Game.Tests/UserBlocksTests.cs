@@ -46,6 +46,40 @@ public class UserBlocksTests
         Assert.Equal(1, PlayerPrefsEncypted.blocks[1]);
     }
 
+    [Fact]
+    public void ReopeningAfterTheLastPageEmptiedShowsTheFirstPage()
+    {
+        Host.Fresh();
+        PlayerPrefsEncypted.getInstance().AddBlock(0);
+        PlayerPrefsEncypted.getInstance().AddBlock(1);
+        Host.Load("Level1", Level1Scene.Build);
+        var ub = Object.FindObjectsOfType<GameUIEvents>()[0].userBlocksObj.GetComponent<UserBlocks>();
+        ub.gridLayoutObj.GetComponent<GridLayoutGroup>().constraintCount = 1;
+        ub.formWidth = 100;
+        Program.Click(GameObject.Find("BlocksButton"));
+        var first = ub.pager.content.localPosition;
+        ub.pager.PageNext();
+        Host.Run(1);
+        Program.Click(ub.gridLayoutObj.transform.GetChild(1).gameObject);
+
+        Program.Click(GameObject.Find("BlocksButton"));
+        Assert.Equal(first, ub.pager.content.localPosition);
+    }
+
+    [Fact]
+    public void LeavingWithoutAPickRestoresTheBanners()
+    {
+        Host.Fresh();
+        PlayerPrefsEncypted.getInstance().AddBlock(0);
+        Host.Load("Level1", () => { Level1Scene.Build(); new GameObject("Ads").AddComponent<AdMob>(); });
+        Program.Click(GameObject.Find("BlocksButton"));
+        Assert.False(AdMob.topBannerView.IsShown);
+
+        Player.Key(KeyCode.Escape);
+        Player.Frame();
+        Assert.True(AdMob.topBannerView.IsShown);
+    }
+
     [Theory]
     [InlineData("Parachute", true)]
     [InlineData("Ground", false)]
