@@ -307,7 +307,7 @@ public static class Level1Scene
     }
 
     /// <summary>A one-unit block with its selection child, frozen overlay and damage sprite.</summary>
-    static GameObject Block(GameObject go, GameObject explosion)
+    public static GameObject Block(GameObject go, GameObject explosion)
     {
         Sprite(go, 1f, 1f);
         go.tag = "Block";

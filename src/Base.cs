@@ -129,6 +129,6 @@ public class Base : MonoBehaviour, IEnumerator {
     }
 
     public object Current {
-        get { return collisions[curpos]; }
+        get { return collisions.ElementAt(curpos).Value; }
     }
 }

@@ -133,7 +133,7 @@ public class CameraMove : MonoBehaviour
 						velocity.x += frameVelocityX * Time.deltaTime;
 						velocity.y += frameVelocityY * Time.deltaTime;
 						
-						if (t >= inertiaDuration) {
+						if (t >= 1f) {
 							scrollVelocity = Vector2.zero;
 						}
 						

@@ -11,7 +11,7 @@ public class Dozer : MonoBehaviour
 	// Use this for initialization
 	private void Start () {		
 		x0 = this.transform.position.x;
-		k = 360 / wheels[0].GetComponent<Renderer>().bounds.size.x;
+		k = 360 / (Mathf.PI * wheels[0].GetComponent<Renderer>().bounds.size.x);
 	}
 	
 	// Update is called once per frame

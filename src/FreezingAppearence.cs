@@ -131,7 +131,8 @@ public class FreezingAppearence : MonoBehaviour
     public void FreezeDemo()
     {
         Freeze();
-        audioSource.PlayOneShot(audioSource.clip, OptionsManager.sfxVolume);
+        if (OptionsManager.sfxEnable)
+            audioSource.PlayOneShot(audioSource.clip, OptionsManager.sfxVolume);
         IceSmoke.SetActive(true);
         StartCoroutine(WaitAndSwitchSmokeOff(5));
         demoFreezingFlag = true;

@@ -40,7 +40,8 @@ public class GameScreenshot : MonoBehaviour
 
 	public void OnButtonScreenShotConfirmClick ()
 	{
-		audioSource.PlayOneShot (audioSource.clip, OptionsManager.sfxVolume);
+		if (OptionsManager.sfxEnable)
+			audioSource.PlayOneShot (audioSource.clip, OptionsManager.sfxVolume);
 		ScreenShotPanel.SetActive (false);
 		WalletObj.SetActive (false);
 		StartCoroutine (SaveScreenshot ());
@@ -77,6 +78,7 @@ public class GameScreenshot : MonoBehaviour
 		RenderTexture.active = null;
 		Destroy (rt);
 		byte[] bytes = sc.EncodeToPNG ();
+		Destroy (sc);
 		bool photoSaved = false;
 		string screenshotFilename = ScreenShotName (width, height);
 		Debug.Log ("Save screenshot " + screenshotFilename);

@@ -147,6 +147,7 @@ public class GameUIEvents : MonoBehaviour
 		} else {
 			action (true);
 		}
+		www.Dispose ();
 	}
 	
 	public void OnButtonComplete ()

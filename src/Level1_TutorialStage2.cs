@@ -84,7 +84,7 @@ public class Level1_TutorialStage2 : MonoBehaviour, ITutorialItem {
 	public bool EndTrigger () {
 		List<BlockWait> enterWaitList = new List<BlockWait>();
 		foreach (KeyValuePair<int, BlockWait> waitPair in this.blockWaitEaseDictionary) {
-			if (waitPair.Value == null || waitPair.Value.WaitBlock.gameObject == null) {
+			if (waitPair.Value == null || waitPair.Value.WaitBlock == null) {
 				continue;
 			}
 
@@ -113,7 +113,7 @@ public class Level1_TutorialStage2 : MonoBehaviour, ITutorialItem {
 
 		List<BlockWait> exitWaitList = new List<BlockWait>();
 		foreach (KeyValuePair<int, BlockWait> waitPair in this.blockDeleteWaitDictionary) {
-			if (waitPair.Value == null || waitPair.Value.WaitBlock.gameObject == null) {
+			if (waitPair.Value == null || waitPair.Value.WaitBlock == null) {
 				continue;
 			}
 
@@ -180,6 +180,7 @@ public class Level1_TutorialStage2 : MonoBehaviour, ITutorialItem {
 		this.tut.BaseScript.OnCollisionEnterEvent -= baseScript_OnCollisionEnterEvent;
 		this.tut.BaseScript.OnCollisionExitEvent -= baseScript_OnCollisionExitEvent;
 		this.tut.Message.OnCloseEvent -= Message_OnCloseEvent;
+		this.tut.Message.OnClickEvent -= Message_OnClickEvent;
 	}
 
 	public string GetNextStage () {

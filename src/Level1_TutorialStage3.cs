@@ -91,6 +91,7 @@ public class Level1_TutorialStage3 : MonoBehaviour, ITutorialItem {
 		this.tut.Message.Close();
 
 		this.tut.Message.OnCloseEvent -= Message_OnCloseEvent;
+		this.tut.Message.OnClickEvent -= Message_OnClickEvent;
 	}
 	
 	public string GetNextStage () {

@@ -118,6 +118,7 @@ public class LevelScore : MonoBehaviour {
 
 			if (!soundStarted) {
 				startSound();
+				soundStarted = true;
 			}
 			
 			tmpWidth = (pos / len) * defaultWidth;

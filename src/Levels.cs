@@ -36,7 +36,7 @@ public class Levels : MonoBehaviour
 		levelsPanelTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, containerHeight);
 		
 		int i;
-		for (i = 1; i <= PlayerPrefsEncypted.getInstance().maxLevel; i++)
+		for (i = 1; i <= PlayerPrefsEncypted.getInstance().maxLevel && i <= GameStatics.levelsCount; i++)
 		{
 			GameObject levelButton = Instantiate(levelUnlockedButton) as GameObject;
 			

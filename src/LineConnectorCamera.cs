@@ -43,8 +43,8 @@ public class LineConnectorCamera : MonoBehaviour
             GL.Begin(GL.LINES);
             GL.Color(linesColor);
 
-            Vector3 sp = Camera.main.WorldToScreenPoint(obj.Value.startPoint);
-            Vector3 ep = Camera.main.WorldToScreenPoint(obj.Value.endPoint);
+            Vector3 sp = GetComponent<Camera>().WorldToScreenPoint(obj.Value.startPoint);
+            Vector3 ep = GetComponent<Camera>().WorldToScreenPoint(obj.Value.endPoint);
             // Dividing screen pixels by the screen size gives the 0 to 1 space that LoadOrtho sets
             // up; pixel (960, 540) on a 1920 by 1080 screen becomes (0.5, 0.5).
             GL.Vertex(new Vector3(sp.x / Screen.width, sp.y / Screen.height, 0));

@@ -89,6 +89,7 @@ public class MenuEvents : MonoBehaviour
         
 		if (GameStatics.menuWidow == MenuWindows.FreeCash && GameStatics.dailyBonusScore != -1) {
 			mp.OnMessagePanelOk += delegate(object sender, System.EventArgs args) {
+				mp.OnMessagePanelOk = null;
 				mp.Hide();
 			};
 			int dailyBonusWalletScore = (int)Mathf.RoundToInt(GameStatics.dailyBonusScore*0.1f);

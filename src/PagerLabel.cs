@@ -18,7 +18,8 @@ public class PagerLabel : MonoBehaviour
             pages = pager.pages;
         }
         txt = gameObject.GetComponent<Text>();
-        OnPageChanged(pager.startingPage);
+        if (pager != null)
+            OnPageChanged(pager.startingPage);
     }
 
     private void OnPageChanged(int index)

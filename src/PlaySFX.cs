@@ -4,6 +4,7 @@ using UnityEngine;
 public class PlaySFX : MonoBehaviour {
 
     public void OnPlay() {
-        GetComponent<AudioSource>().PlayOneShot(GetComponent<AudioSource>().clip, OptionsManager.sfxVolume);
+        if (OptionsManager.sfxEnable)
+            GetComponent<AudioSource>().PlayOneShot(GetComponent<AudioSource>().clip, OptionsManager.sfxVolume);
     }
 }

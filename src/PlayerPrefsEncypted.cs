@@ -25,6 +25,7 @@ public class PlayerPrefsEncypted {
     private PlayerPrefsEncypted() {
         instance = this;
         Load();
+        CountBlocks();
     }
 
     public static PlayerPrefsEncypted getInstance() {

@@ -6,7 +6,7 @@ public class RateDialog : MonoBehaviour {
         OptionsManager.askRate = OptionsManager.AskRate.NEVER;
         OptionsManager.Save();
 		Application.OpenURL ("https://play.google.com/store/apps/details?id=com.torvira.trashtower");
-		Loading.Load("Level1");
+		StartNextLevel();
     }
 
     public void OnLater() {

@@ -69,6 +69,7 @@ public class Share : MonoBehaviour
         GameObject.Destroy(rt);
 
         byte[] bytes = screenShot.EncodeToPNG();        
+        GameObject.Destroy(screenShot);
         System.IO.File.WriteAllBytes(filename, bytes);
     }
 }

@@ -111,7 +111,7 @@ public class SubBlock : MonoBehaviour
                         transform.parent.SetParent(cc.container);
                         transform.parent.position = new Vector3(currentHit.transform.position.x, cc.hookRenderer.bounds.min.y - transform.parent.GetComponent<Renderer>().bounds.size.y / 2, cc.container.position.z);
                         cc.isBusy = true;
-                        cc.buttonImage.color = new Color(255f, 0f, 0f, 200f);
+                        cc.buttonImage.color = new Color(1f, 0f, 0f, 200f / 255f);
                         cc.sb = this;
                         Cranecopter.block = transform.parent;
                     }
@@ -155,14 +155,16 @@ public class SubBlock : MonoBehaviour
                     }
                 }
                 transform.parent.position = new Vector3(td.x - dx, td.y - dy, transform.parent.position.z);
-                helpCam.transform.position = new Vector3(transform.position.x, gameObject.GetComponent<Renderer>().bounds.min.y, helpCam.transform.position.z);
+                if (helpCam != null)
+                    helpCam.transform.position = new Vector3(transform.position.x, gameObject.GetComponent<Renderer>().bounds.min.y, helpCam.transform.position.z);
 
             }
             else
             {
                 Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 transform.parent.position = new Vector3(mousePos.x - dx, mousePos.y - dy , transform.parent.position.z);
-                helpCam.transform.position = new Vector3(transform.position.x, gameObject.GetComponent<Renderer>().bounds.min.y, helpCam.transform.position.z);
+                if (helpCam != null)
+                    helpCam.transform.position = new Vector3(transform.position.x, gameObject.GetComponent<Renderer>().bounds.min.y, helpCam.transform.position.z);
             }
             vertExtent = Camera.main.orthographicSize;
             horzExtent = vertExtent * Screen.width / Screen.height;
@@ -209,7 +211,7 @@ public class SubBlock : MonoBehaviour
             transform.parent.GetComponent<Collider2D>().enabled = false;
             transform.parent.GetComponent<Rigidbody2D>().angularVelocity = 0f;
             transform.parent.GetComponent<Rigidbody2D>().isKinematic = true;
-            transform.parent.transform.rotation = new Quaternion(0, 0, 0, 0);
+            transform.parent.transform.rotation = Quaternion.identity;
             GetComponent<Renderer>().enabled = true;
             Block blk = transform.parent.GetComponent<Block>();
             blk.ClearCollisions();

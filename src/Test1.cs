@@ -18,6 +18,7 @@ public class Test1 : MonoBehaviour
             yield return 0;
         }
         Time.timeScale = 1f;
+        yield return new WaitForSeconds(1f);
         StartCoroutine(Pause(1));
 
     }

@@ -192,7 +192,7 @@ public class Tutorial : MonoBehaviour
                 var tmpList = new List<BlockWait>();
                 foreach (var blockWait in blockWaitEaseDictionary)
                 {
-                    if (blockWait.Value == null || blockWait.Value.WaitBlock.gameObject == null)
+                    if (blockWait.Value == null || blockWait.Value.WaitBlock == null)
                         continue;
 
                     blockWait.Value.RestTime -= Time.deltaTime;
@@ -204,13 +204,13 @@ public class Tutorial : MonoBehaviour
                     tmpList.Sort((blockWait1, blockWait2) => blockWait1.RestTime.CompareTo(blockWait2.RestTime));
                     setArrowPositionAndRotationToGameObject(arrowSpriteTransform, tmpList.Last().WaitBlock.gameObject, Corner.TopRight);
                     foreach (var blockWait in tmpList)
-                            blockDeleteWaitDictionary.Remove(blockWait.Key);
+                            blockWaitEaseDictionary.Remove(blockWait.Key);
                 }
 
                 var tmpDeleteList = new List<BlockWait>();
                 foreach (var blockWait in blockDeleteWaitDictionary)
                 {
-                    if (blockWait.Value == null || blockWait.Value.WaitBlock.gameObject == null)
+                    if (blockWait.Value == null || blockWait.Value.WaitBlock == null)
                         continue;
 
                     blockWait.Value.RestTime -= Time.deltaTime;

@@ -18,7 +18,7 @@ public class TutorialArrow : MonoBehaviour {
 
 		var spriteRenderer = parent.GetComponent<SpriteRenderer>();
 		if (spriteRenderer == null) {
-			transform.position = new Vector3(pivot.x, pivot.y, -1);
+			transform.localPosition = new Vector3(pivot.x + offset.x, pivot.y + offset.y, -1);
 		} else {
 			var size = spriteRenderer.bounds;
 			transform.localPosition = new Vector3(size.size.x * pivot.x + offset.x, size.size.y * pivot.y + offset.y, -1);

@@ -440,7 +440,7 @@ namespace UnityEngine
             {
                 var c = (Component)obj;
                 Finish(c);
-                c.gameObject.components.Remove(c);
+                c.owner.components.Remove(c);
             }
             else
                 obj.destroyed = true;

@@ -1,7 +1,8 @@
 /*
  * Stand-in for the engine's object model: Object (a destroyed one equals null and is false), GameObject,
- * Component, Behaviour, MonoBehaviour and the attributes the scripts carry. Messages, activation,
- * destruction and copies are carried out by Engine.
+ * Component (a destroyed one throws MissingReferenceException when its gameObject is read), Behaviour,
+ * MonoBehaviour and the attributes the scripts carry. Messages, activation, destruction and copies are
+ * carried out by Engine.
  */
 using System;
 using System.Collections;
@@ -211,6 +212,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Thrown on reaching through a destroyed component.</summary>
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class Component : Object
     {
         [NonSerialized] internal GameObject owner;
@@ -218,7 +225,7 @@ namespace UnityEngine
 
         public GameObject gameObject
         {
-            get { return owner; }
+            get { if (destroyed) throw new MissingReferenceException(GetType().Name + " has been destroyed"); return owner; }
             internal set { owner = value; }
         }
 

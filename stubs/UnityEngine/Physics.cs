@@ -1,8 +1,8 @@
 /*
  * Stand-in for the engine's 2D physics, audio and animation: nothing simulates or plays. Bodies,
- * joints, sources and animators hold their values; the host sends the collision messages itself with
- * a Collision2D it builds. Raycast hits the first enabled collider on an active object whose renderer
- * bounds hold the point.
+ * joints, sources and animators hold their values, and a source counts its one-shots; the host sends
+ * the collision messages itself with a Collision2D it builds. Raycast hits the first enabled collider
+ * on an active object whose renderer bounds hold the point.
  */
 using System;
 
@@ -117,7 +117,10 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        /// <summary>One-shots started, for the host to read.</summary>
+        public int oneShots { get; private set; }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale) { oneShots++; }
     }
 
     public sealed class Animator : Behaviour

@@ -296,7 +296,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET with a short timeout; a coroutine waits on it until isDone.</summary>
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         readonly Task<string> request;
@@ -319,6 +319,9 @@ namespace UnityEngine
         }
 
         public string text { get { return request.IsCompletedSuccessfully ? request.Result : ""; } }
+
+        /// <summary>The shared client holds no per-request resources.</summary>
+        public void Dispose() { }
     }
 
     /// <summary>The Android bridge holds plain state: calls return objects or defaults.</summary>

@@ -72,8 +72,8 @@ public class BuildingTests
     {
         Host.Fresh();
         LevelSetupTests.Level(2);
-        var a = GameObject.Find("Block1").GetComponent<Block>();
-        var b = GameObject.Find("Block2");
+        var a = GameObject.Find("Block2").GetComponent<Block>();
+        var b = GameObject.Find("Block1");
         var basement = GameObject.Find("Basement").GetComponent<Base>();
         int exits = 0;
         basement.OnCollisionExitEvent += c => exits++;
@@ -87,6 +87,9 @@ public class BuildingTests
         Assert.Equal(2, a.collisions[b.GetComponent<Block>().Index].Count);
         Assert.Equal(1, basement.CountCollisions());
         Assert.True(a.groungTouch);
+        basement.Reset();
+        Assert.True(basement.MoveNext());
+        Assert.Same(a.gameObject, ((Block.MyCollision)basement.Current).Collision.gameObject);
 
         Send(a.gameObject, "OnCollisionExit2D", b);
         Send(basement.gameObject, "OnCollisionExit2D", a.gameObject);

@@ -36,7 +36,7 @@ public class CraneCopterTests
         Assert.Same(block.transform, Cranecopter.block);
         Assert.Same(cc.container, block.transform.parent);
         Assert.Equal(new Vector3(-3, cc.hookRenderer.bounds.min.y - 0.5f, 0), block.transform.position);
-        Assert.Equal(new Color(255, 0, 0, 200), cc.buttonImage.color);
+        Assert.Equal(new Color(1, 0, 0, 200 / 255f), cc.buttonImage.color);
 
         Program.Click(GameObject.Find("CraneCopterButton"));
         Assert.Null(Cranecopter.block);

@@ -68,6 +68,7 @@ public class FinishTests
         Host.Run(5);
 
         Assert.False(score.busy);
+        Assert.Equal(1, score.AudioEffects.GetComponents<AudioSource>()[2].oneShots);
         Assert.Equal(65, score.Income);
         Assert.Equal("3", Text("LevelBonusText"));
         Assert.Equal(165, PlayerPrefsEncypted.getInstance().wallet);

@@ -75,20 +75,17 @@ public class HelperTests
     }
 
     [Fact]
-    public void Test1SlowsTimeForOneUnscaledSecondAtATime()
+    public void Test1SlowsTimeForOneUnscaledSecondThenRunsAtNormalSpeedForOne()
     {
         Host.Fresh();
         Host.Load("Slow", () => new GameObject("Test").AddComponent<Test1>());
-        Assert.Equal(0.1f, Time.timeScale);
 
-        // Something else sets 1; each unscaled second Test1 sets 1 and slows again.
         for (int round = 0; round < 2; round++)
         {
-            Time.timeScale = 1f;
-            Host.Run(0.9f, 0.3f);
-            Assert.Equal(1f, Time.timeScale);
-            Player.Frame(0.3f);
             Assert.Equal(0.1f, Time.timeScale);
+            Host.Run(1.2f, 0.3f);
+            Assert.Equal(1f, Time.timeScale);
+            Host.Run(1.2f, 0.3f);
         }
     }
 

@@ -97,12 +97,14 @@ public class LevelSelectTests
         Assert.Equal(new[] { true, false }, radio.toggles.Select(t => t.GetComponent<Toggle>().isOn));
     }
 
-    [Fact]
-    public void PlainLevelListUnlocksUpToMaxLevelAndLoadsTheChosenOne()
+    [Theory]
+    [InlineData(3, "1 2 3 - -")]
+    [InlineData(6, "1 2 3 4 5")]
+    public void PlainLevelListUnlocksUpToMaxLevelAndLoadsTheChosenOne(int maxLevel, string labels)
     {
         Host.Fresh();
         GameStatics.levelsCount = 5;
-        PlayerPrefsEncypted.getInstance().maxLevel = 3;
+        PlayerPrefsEncypted.getInstance().maxLevel = maxLevel;
         Register();
         Levels list = null;
         Host.Load("Levels", () =>
@@ -112,7 +114,7 @@ public class LevelSelectTests
             list.levelLockedButton = Player.Prefab(new GameObject("Locked", typeof(RectTransform)));
         });
 
-        Assert.Equal(new[] { "1", "2", "3", "-", "-" }, Labels(list.transform));
+        Assert.Equal(labels, string.Join(" ", Labels(list.transform)));
         Program.Click(list.transform.GetChild(1).gameObject);
         Assert.Equal(2, LevelsController.LevelIndex);
         Assert.Equal("Loading", Application.loadedLevelName);

@@ -95,12 +95,26 @@ public class MenuTests
         Assert.True(MenuScene.Music.isPlaying);
         Assert.Equal(0.5f, MenuScene.Music.volume);
 
-        MenuScene.Dozer.transform.position += new Vector3(0.25f, 0, 0);
+        MenuScene.Dozer.transform.position += new Vector3(Mathf.PI / 4, 0, 0);
         Host.Run(0.5f);
 
         Assert.InRange(MenuScene.Windmill.transform.eulerAngles.y, 50f, 53f);
         Assert.Equal(270f, MenuScene.Dozer.transform.GetChild(0).eulerAngles.z, 1);
         Assert.True(GameStatics.blockIsBusy);
+    }
+
+    [Fact]
+    public void ABlockSelectedInTheMenuFollowsThePointer()
+    {
+        Host.Fresh();
+        Host.Load("MainMenu", MenuScene.Build);
+        var block = Level1Scene.Block(new GameObject("Block"), new GameObject("Boom"));
+        block.transform.SetParent(MenuScene.Falling.transform);
+        Player.Frame();
+        block.GetComponentInChildren<SubBlock>().Select();
+        Player.Pointer(Camera.main.WorldToScreenPoint(new Vector3(2, 1)), true);
+        Player.Frame();
+        Assert.Equal(2f, block.transform.position.x, 3);
     }
 
     [Theory]

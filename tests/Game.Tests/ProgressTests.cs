@@ -31,7 +31,8 @@ public class ProgressTests
         Assert.True(q.removeAds && q.doubleCash);
         Assert.Equal(2, PlayerPrefsEncypted.blocks[2]);
         Assert.Equal(1, PlayerPrefsEncypted.blocks[5]);
-        Assert.Equal(3, q.CountBlocks());
+        Assert.Equal(4, q.AddBlock(9));
+        Assert.Equal(4, q.CountBlocks());
         Assert.DoesNotContain("1234", System.IO.File.ReadAllText(Application.persistentDataPath + "/PlayerPrefs.json"));
     }
 

@@ -45,6 +45,18 @@ public class TutorialTests
     }
 
     [Fact]
+    public void Level1TutorialSkipsABlockDestroyedWhileItWaits()
+    {
+        Host.Fresh();
+        Host.Load("Level1", Level1Scene.Build);
+        var tut = Object.FindObjectsOfType<Level1_TutorialBase>()[0];
+        Put(Blocks()[0], tut.baseTransform.gameObject);
+        Object.Destroy(Blocks()[0]);
+        Host.Run(1.5f);
+        Assert.Equal(Text("TutorialLevel1Stage2Text"), tut.Message.Text);
+    }
+
+    [Fact]
     public void TappingTheShownMessageRaisesItsOwnClickOnceAndClosesIt()
     {
         Host.Fresh();
