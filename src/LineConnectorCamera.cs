@@ -37,14 +37,15 @@ public class LineConnectorCamera : MonoBehaviour
         GL.PushMatrix();
         lineMaterial.SetPass(0);
         GL.LoadOrtho();  // Установку Resolutions в свойствах проекта обязательна для корректной работы
+        Camera cam = GetComponent<Camera>();
 
         foreach (KeyValuePair<int, Line> obj in lines)
         {
             GL.Begin(GL.LINES);
             GL.Color(linesColor);
 
-            Vector3 sp = GetComponent<Camera>().WorldToScreenPoint(obj.Value.startPoint);
-            Vector3 ep = GetComponent<Camera>().WorldToScreenPoint(obj.Value.endPoint);
+            Vector3 sp = cam.WorldToScreenPoint(obj.Value.startPoint);
+            Vector3 ep = cam.WorldToScreenPoint(obj.Value.endPoint);
             // Dividing screen pixels by the screen size gives the 0 to 1 space that LoadOrtho sets
             // up; pixel (960, 540) on a 1920 by 1080 screen becomes (0.5, 0.5).
             GL.Vertex(new Vector3(sp.x / Screen.width, sp.y / Screen.height, 0));
