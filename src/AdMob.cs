@@ -327,7 +327,7 @@ public class AdMob : MonoBehaviour {
 			interstitialBannerView.LoadAd(request);
 
 			// Every Init restarts the wait, including the rebuild on each app resume.
-			interstitialShowTime = System.DateTime.Now.AddMinutes ((double)interstitialTimeIntervalMinutes);
+			interstitialShowTime = System.DateTime.Now.AddMinutes (interstitialTimeIntervalMinutes);
 		}
 	}
 }

@@ -43,8 +43,7 @@ public class GameUIEvents : MonoBehaviour
 
 	public void SetDoubleCash ()
 	{
-		int IncomeInc = levelScore.Income;
-		levelScore.AddIncome (IncomeInc * 2);
+		levelScore.AddIncome (levelScore.Income * 2);
 		doubleCashButtonObj.SetActive (false);
 	}
 

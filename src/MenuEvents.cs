@@ -92,7 +92,7 @@ public class MenuEvents : MonoBehaviour
 				mp.OnMessagePanelOk = null;
 				mp.Hide();
 			};
-			int dailyBonusWalletScore = (int)Mathf.RoundToInt(GameStatics.dailyBonusScore*0.1f);
+			int dailyBonusWalletScore = Mathf.RoundToInt(GameStatics.dailyBonusScore*0.1f);
 			pg.AddWallet(dailyBonusWalletScore);
 			Localization lz = Localization.getInstance();
 			mp.Show(lz.Strings["CongratulationsText"], lz.Strings["YouHaveEarnedText"]+" "+dailyBonusWalletScore+" "+lz.Strings["ChashText"]);
@@ -119,27 +119,23 @@ public class MenuEvents : MonoBehaviour
 
 		bool col2 = false;
 		if (FreeCashManager.isSocilanEnabled(SocialMask.FACEBOOK)) {
-			bool t = true;
-			fbButton.interactable = t;
-			col2 = t;
+			fbButton.interactable = true;
+			col2 = true;
 		}
 		else 
 			fbButton.interactable = false;
 		
 		if (FreeCashManager.isSocilanEnabled(SocialMask.TWITTER)) {
-			bool t = true;
-			twitterButton.interactable = t;
-			col2 = t;
+			twitterButton.interactable = true;
+			col2 = true;
 		}
 		else 
 			twitterButton.interactable = false;
 		
 		if (FreeCashManager.isSocilanEnabled(SocialMask.VK)) {
-			bool t = true;
-			googlePlusButton.interactable = t;
-			t = t;
-			vkButton.interactable = t;
-			col2 = t;
+			googlePlusButton.interactable = true;
+			vkButton.interactable = true;
+			col2 = true;
 		}
 		else {
 			vkButton.interactable = false;

@@ -22,7 +22,7 @@ public class RadioGroup : MonoBehaviour {
         for (int i = 0; i < count; i++) {
             GameObject btn = Instantiate(toggleButton);
             btn.transform.SetParent(this.transform, false);
-            ((RectTransform)(btn.transform)).localPosition = new Vector2(size, 0);
+            btn.transform.localPosition = new Vector2(size, 0);
             size += step;
             toggles.Add(btn);
             Toggle toggle = btn.GetComponent<Toggle>();

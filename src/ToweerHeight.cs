@@ -38,7 +38,7 @@ public class ToweerHeight:MonoBehaviour
 		{
 			if(timer<=0)
 			{
-				height=(int)(Mathf.RoundToInt(GetHeight()*GameStatics.blocksScale));
+				height=Mathf.RoundToInt(GetHeight()*GameStatics.blocksScale);
 				textValue.text=height.ToString();
 				if(height>=targetHeight
 					&&prevHeight+GameStatics.stableHeightDeviation>=height

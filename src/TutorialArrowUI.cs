@@ -17,7 +17,7 @@ public class TutorialArrowUI : MonoBehaviour {
 		transform.SetParent(parent);
 
 		((RectTransform)transform).anchoredPosition = new Vector2(parent.sizeDelta.x * pivot.x + offset.x, parent.sizeDelta.y * pivot.y + offset.y);
-		((RectTransform)transform).eulerAngles = new Vector3(0, 0, angle);
+		transform.eulerAngles = new Vector3(0, 0, angle);
 
 		hooked = true;
 
