@@ -23,7 +23,7 @@ public class CameraMove : MonoBehaviour
     private Vector2 scrollVelocity = Vector2.zero;
     private float factor1 = 0.6f;
     private float factor2 = 0.2f;
-    private bool flag;
+    private bool dragging;
     private float minx;
     private float maxx;
     private float miny;
@@ -53,7 +53,7 @@ public class CameraMove : MonoBehaviour
             return;
 
         if (GameStatics.blockIsBusy && !GameStatics.forceEnableMove) {
-			flag = false;
+			dragging = false;
 		}
 		
 		if (Input.touchCount > 2)
@@ -77,7 +77,7 @@ public class CameraMove : MonoBehaviour
             Camera.main.orthographicSize = Mathf.Clamp (
                 Camera.main.orthographicSize + diff * zoomSpeedTouch, zoomMin, zoomMax);
 
-			flag = false;
+			dragging = false;
         } else {
             wheelValue = Input.GetAxis ("Mouse ScrollWheel");
             if (wheelValue != 0) {
@@ -85,11 +85,11 @@ public class CameraMove : MonoBehaviour
                     Mathf.Clamp (Camera.main.orthographicSize +
                         wheelValue * zoomSpeedScroll, zoomMin, zoomMax);
 
-				flag = false;
+				dragging = false;
             }
             else {              
 				if (!GameStatics.blockIsBusy || GameStatics.forceEnableMove) {
-                    if (flag && Input.GetMouseButton (0)) {
+                    if (dragging && Input.GetMouseButton (0)) {
 						Vector3 touchPosition = Input.mousePosition;
 						Vector3 deltaPosition = Vector3.zero;
 						if (prevPosition != touchPosition) {
@@ -110,7 +110,7 @@ public class CameraMove : MonoBehaviour
 					} else if (Input.GetMouseButtonDown (0)) {
 						
 						prevPosition = Input.mousePosition;
-						flag = true;
+						dragging = true;
 						
 						scrollVelocity = Vector2.zero;
 						timeLastTouch = Time.time;
@@ -122,7 +122,7 @@ public class CameraMove : MonoBehaviour
 						lastTapTime = Time.time;
 
                     } else if (Input.GetMouseButtonUp (0)) {
-						flag = false;
+						dragging = false;
 						timeTouchPhaseEnded = Time.time;
 					} else if (Mathf.Abs (scrollVelocity.magnitude) > 0.01f) {
 						float t = (Time.time - timeTouchPhaseEnded) / inertiaDuration;

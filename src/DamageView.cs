@@ -10,7 +10,7 @@ public class DamageView : MonoBehaviour
 		
 		private Text damageLabelText;
 		private Text damageValueText;
-		private bool myTrigger = false;
+		private bool shown = false;
 
 
 		private void Start ()
@@ -25,17 +25,17 @@ public class DamageView : MonoBehaviour
 		private void Update ()
 		{
 				if (GameStatics.blockIsBusy && GameStatics.block != null) {
-						if (!myTrigger) {
+						if (!shown) {
 								damageLabel.SetActive (true);
 								damageValue.SetActive (true);
 								damageValueText.text = Mathf.RoundToInt (GameStatics.block.damage * 100).ToString () + "%";
-								myTrigger = true;
+								shown = true;
 						}
-				} else if (myTrigger) {
+				} else if (shown) {
 						damageLabel.SetActive (false);
 						damageValue.SetActive (false);
 						
-						myTrigger = false;
+						shown = false;
 				}
 		
 		}

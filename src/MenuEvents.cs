@@ -106,9 +106,9 @@ public class MenuEvents : MonoBehaviour
 	public void FreeCashUpdate() 
 	{
 
-		int col = 1;
+		int freeCashCount = 1;
 		if (FreeCashManager.isDailyBonusEnabled()) {
-			col+=1;
+			freeCashCount+=1;
 			dailyBonusButton.interactable = true;
 			playButtonText.color = Color.white;
 		}
@@ -117,17 +117,17 @@ public class MenuEvents : MonoBehaviour
 			playButtonText.color = Color.white;
 		}
 
-		bool col2 = false;
+		bool socialEnabled = false;
 		if (FreeCashManager.isSocilanEnabled(SocialMask.FACEBOOK)) {
 			fbButton.interactable = true;
-			col2 = true;
+			socialEnabled = true;
 		}
 		else 
 			fbButton.interactable = false;
 		
 		if (FreeCashManager.isSocilanEnabled(SocialMask.TWITTER)) {
 			twitterButton.interactable = true;
-			col2 = true;
+			socialEnabled = true;
 		}
 		else 
 			twitterButton.interactable = false;
@@ -135,17 +135,17 @@ public class MenuEvents : MonoBehaviour
 		if (FreeCashManager.isSocilanEnabled(SocialMask.VK)) {
 			googlePlusButton.interactable = true;
 			vkButton.interactable = true;
-			col2 = true;
+			socialEnabled = true;
 		}
 		else {
 			vkButton.interactable = false;
 			googlePlusButton.interactable = false;
 		}
 
-		if(col2)
-			col++;
+		if(socialEnabled)
+			freeCashCount++;
 
-		freecashCountText.text = col.ToString();
+		freecashCountText.text = freeCashCount.ToString();
 	}
 
 
