@@ -8,10 +8,10 @@ public class CameraMove : MonoBehaviour
     public const float playGroundWidthDefault = 122;
     public const float playGroundHeightDefault = 15.36f;
 
-    public static float playGroundWidth = 122;
-    public static float playGroundHeight = 15.36f;
-    public static float zoomMin = 3.84f;
-    public static float zoomMax = 15.36f;
+    public static float playGroundWidth = playGroundWidthDefault;
+    public static float playGroundHeight = playGroundHeightDefault;
+    public static float zoomMin = zoomMinDefault;
+    public static float zoomMax = zoomMaxDefault;
 
 
     private const float tapSpeed = 0.3f;

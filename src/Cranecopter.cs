@@ -72,19 +72,19 @@ public class Cranecopter : MonoBehaviour
 			horzExtent = vertExtent*Screen.width/Screen.height;
 			
 			if (frameRenderer.bounds.max.y > Camera.main.transform.position.y + vertExtent) {
-				Camera.main.transform.position = new Vector3 (Camera.main.transform.position.x, Camera.main.transform.position.y + (frameRenderer.bounds.max.y - (Camera.main.transform.position.y + vertExtent)) * 1.5f,
+				Camera.main.transform.position = new Vector3 (Camera.main.transform.position.x, Camera.main.transform.position.y + (frameRenderer.bounds.max.y - (Camera.main.transform.position.y + vertExtent)) * GameStatics.cameraExtendMoveSpeed,
 			                                              Camera.main.transform.position.z);
 			} else if (hookRenderer.bounds.min.y < Camera.main.transform.position.y - vertExtent) {
-				Camera.main.transform.position = new Vector3 (Camera.main.transform.position.x, Camera.main.transform.position.y + (hookRenderer.bounds.min.y - (Camera.main.transform.position.y - vertExtent)) * 1.5f,
+				Camera.main.transform.position = new Vector3 (Camera.main.transform.position.x, Camera.main.transform.position.y + (hookRenderer.bounds.min.y - (Camera.main.transform.position.y - vertExtent)) * GameStatics.cameraExtendMoveSpeed,
 				                                              Camera.main.transform.position.z);
 			}
 			
 			if (frameRenderer.bounds.max.x > Camera.main.transform.position.x + horzExtent) {
-				Camera.main.transform.position = new Vector3 (Camera.main.transform.position.x + (frameRenderer.bounds.max.x - (Camera.main.transform.position.x + horzExtent)) * 1.5f,
+				Camera.main.transform.position = new Vector3 (Camera.main.transform.position.x + (frameRenderer.bounds.max.x - (Camera.main.transform.position.x + horzExtent)) * GameStatics.cameraExtendMoveSpeed,
 				                                               Camera.main.transform.position.y,
 				                                               Camera.main.transform.position.z);
 			} else if (frameRenderer.bounds.min.x < Camera.main.transform.position.x - horzExtent) {
-				Camera.main.transform.position = new Vector3 (Camera.main.transform.position.x + (frameRenderer.bounds.min.x - (Camera.main.transform.position.x - horzExtent)) * 1.5f,
+				Camera.main.transform.position = new Vector3 (Camera.main.transform.position.x + (frameRenderer.bounds.min.x - (Camera.main.transform.position.x - horzExtent)) * GameStatics.cameraExtendMoveSpeed,
 				                                              Camera.main.transform.position.y,
 				                                              Camera.main.transform.position.z);
 			}

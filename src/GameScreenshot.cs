@@ -129,7 +129,7 @@ public class GameScreenshot : MonoBehaviour
 		GameStatics.blockIsBusy = true;
 		HiResShot = false;
 		CameraMove.zoomMax = 32;
-		CameraMove.playGroundWidth = 122;
+		CameraMove.playGroundWidth = CameraMove.playGroundWidthDefault;
 		BackStack.Push (ScreenShotPanel, true, delegate {
 			RestoreGameFiled ();
 		});
@@ -146,8 +146,8 @@ public class GameScreenshot : MonoBehaviour
 	private void RestoreGameFiled ()
 	{
 		GameStatics.forceEnableMove = false;
-		CameraMove.zoomMax = 15.36f;
-		CameraMove.playGroundWidth = 122f;
+		CameraMove.zoomMax = CameraMove.zoomMaxDefault;
+		CameraMove.playGroundWidth = CameraMove.playGroundWidthDefault;
 	}
 
 	public void OnButtonBuyScreenShotOk ()

@@ -174,25 +174,25 @@ public class SubBlock : MonoBehaviour
             if (GetComponent<Renderer>().bounds.max.y > Camera.main.transform.position.y + vertExtent)
             {
                 Camera.main.transform.position = new Vector3(Camera.main.transform.position.x,
-                Camera.main.transform.position.y + (GetComponent<Renderer>().bounds.max.y - (Camera.main.transform.position.y + vertExtent)) * 1.5f / GetComponent<Renderer>().bounds.size.y, Camera.main.transform.position.z);
+                Camera.main.transform.position.y + (GetComponent<Renderer>().bounds.max.y - (Camera.main.transform.position.y + vertExtent)) * GameStatics.cameraExtendMoveSpeed / GetComponent<Renderer>().bounds.size.y, Camera.main.transform.position.z);
             }
             else if (GetComponent<Renderer>().bounds.min.y < Camera.main.transform.position.y - vertExtent)
             {
 
                 Camera.main.transform.position = new Vector3(Camera.main.transform.position.x,
-                Camera.main.transform.position.y + (GetComponent<Renderer>().bounds.min.y - (Camera.main.transform.position.y - vertExtent)) * 1.5f / GetComponent<Renderer>().bounds.size.y, Camera.main.transform.position.z);
+                Camera.main.transform.position.y + (GetComponent<Renderer>().bounds.min.y - (Camera.main.transform.position.y - vertExtent)) * GameStatics.cameraExtendMoveSpeed / GetComponent<Renderer>().bounds.size.y, Camera.main.transform.position.z);
             }
 
             if (GetComponent<Renderer>().bounds.max.x > Camera.main.transform.position.x + horzExtent)
             {
                 Camera.main.transform.position = new Vector3(Camera.main.transform.position.x +
-                        (GetComponent<Renderer>().bounds.max.x - (Camera.main.transform.position.x + horzExtent)) * 1.5f / GetComponent<Renderer>().bounds.size.y,
+                        (GetComponent<Renderer>().bounds.max.x - (Camera.main.transform.position.x + horzExtent)) * GameStatics.cameraExtendMoveSpeed / GetComponent<Renderer>().bounds.size.y,
                         Camera.main.transform.position.y, Camera.main.transform.position.z);
             }
             else if (GetComponent<Renderer>().bounds.min.x < Camera.main.transform.position.x - horzExtent)
             {
                 Camera.main.transform.position = new Vector3(Camera.main.transform.position.x +
-                        (GetComponent<Renderer>().bounds.min.x - (Camera.main.transform.position.x - horzExtent)) * 1.5f / GetComponent<Renderer>().bounds.size.y,
+                        (GetComponent<Renderer>().bounds.min.x - (Camera.main.transform.position.x - horzExtent)) * GameStatics.cameraExtendMoveSpeed / GetComponent<Renderer>().bounds.size.y,
                         Camera.main.transform.position.y, Camera.main.transform.position.z);
             }
             #endregion
@@ -221,7 +221,7 @@ public class SubBlock : MonoBehaviour
             if (helpCam != null  && OptionsManager.showHelpCam)
             {
                 helpCam.enabled = true;
-                helpCam.rect = new Rect(Input.mousePosition.x > Screen.width / 2f ? 0.01f : 0.79f, helpCam.rect.y, helpCam.rect.width, helpCam.rect.height);
+                helpCam.rect = new Rect(Input.mousePosition.x > Screen.width / 2f ? GameStatics.helpCamLeftX : GameStatics.helpCamRightX, helpCam.rect.y, helpCam.rect.width, helpCam.rect.height);
             }
             float z = transform.parent.parent.position.z;
             Vector3 blocPos = transform.parent.position;
